@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class tutorialBehaviour : MonoBehaviour
+{
+    public globalBehaviour gScript;
+    public GameObject[] tutPages;
+    int curPage;
+    public int setTo;
+
+    void OnEnable()
+    {
+        curPage = 0;
+        string fileName = "init";
+        if (ES3.KeyExists("init"))
+        {
+            int init = ES3.Load<int>(fileName);
+            if (init == 2)
+            {
+                gameObject.SetActive(false);
+                return;
+            }
+        }
+        else
+        {
+            ES3.Save<int>(fileName, 0);
+            Debug.Log(ES3.Load<int>(fileName));
+            tutPages[0].SetActive(true);
+        }
+        if (ES3.KeyExists("init") && ES3.Load<int>("init") == 1)
+        {
+            ES3.Save<int>(fileName, 0);
+            Debug.Log(ES3.Load<int>(fileName));
+            tutPages[0].SetActive(true);
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(curPage > tutPages.Length - 1)
+        {
+            curPage = 0;
+            gScript.initTut = false;
+            string fileName = "init";
+            if (ES3.KeyExists("init"))
+            {
+                ES3.Save<int>(fileName, setTo);
+                Debug.Log(ES3.Load<int>(fileName));
+                gameObject.SetActive(false);
+            }
+            gameObject.SetActive(false);
+        }
+
+        if (Input.GetMouseButtonDown(0))
+        {
+            tutPages[curPage].SetActive(false);
+            curPage++;
+            if (curPage < tutPages.Length)
+            {
+                tutPages[curPage].SetActive(true);
+            }
+        }
+    }
+}
