@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 [ExecuteInEditMode]
 public class headPos : MonoBehaviour {
     public Transform target;
