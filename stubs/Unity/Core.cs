@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         internal bool destroyed;
 
         static bool IsNull(Object o) => o is null || o.destroyed;
@@ -46,7 +46,6 @@ namespace UnityEngine
         T Attach<T>(T c) where T : Component
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             return c;
         }
@@ -100,6 +99,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
