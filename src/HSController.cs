@@ -165,6 +165,7 @@ public class HSController : MonoBehaviour
 			ES2.Save(id, "logged.txt?tag=id");
 			ES2.Save(1, "logged.txt?tag=loggedIn");
 			ES3.Save("username", loginScript.user.text);
+			ES2.Save(loginScript.user.text, "logged.txt?tag=username");
 			ES3.Save("id", int.Parse("" + data[2]));
 			Debug.Log("Logged In");
 			gScript.mainMenu.GetComponent<mainMenu>().OpenMain();

@@ -67,6 +67,7 @@ public class createUser : MonoBehaviour {
 		
 		ES2.Save (1, "logged.txt?tag=loggedIn");
 		ES2.Save (pathBase, "logged.txt?tag=username");
+		ES3.Save ("username", pathBase);
 		ES2.Save (encode, "logged.txt?tag=password");
 
 		gScript.userName = userName.text;

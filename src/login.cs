@@ -7,7 +7,7 @@ public class login : MonoBehaviour {
 	public InputField pass;
 	public globalBehaviour gScript;
 
-	void Enabled ()
+	void OnEnable ()
 	{
 		if (ES2.Exists("logged.txt")) {
 			string username = ES2.Load<string>("logged.txt?tag=username");
