@@ -259,6 +259,9 @@ public static class Scene
         clouds.globalScript = g;
         clouds.flyDir = 1;
         g.startTwinkle = Make("StartTwinkle", null, false);
+        Collider ground = Add<Collider>("Ground", tag: "Terrain");
+        ground.size = new Vector3(40, 1, 400);
+        ground.transform.position = new Vector3(0, -1, 100);
 
         // The interface.
         GameObject canvas = Make("Canvas");

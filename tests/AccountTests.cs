@@ -53,6 +53,19 @@ public class AccountTests : Play
     }
 
     [Fact]
+    public void NameAlreadyTakenGetsNoVerification()
+    {
+        string name = NewName();
+        Start();
+        CreateOnServer(name, "first");
+        Run("click MainMenu CreateNewUser", $"set UserName {name}", "set Password pw", "set Email a@x.org", "set EmailConfirm a@x.org",
+            "frames 1", "click NewUser CreateUser", "frames 2");
+        Assert.False(Active("Verification"));
+        Assert.NotEqual("Verification Email Sent!", Banner);
+        Assert.StartsWith(name + "\tfirst\t", Server.Get("login.php?username=" + name));
+    }
+
+    [Fact]
     public void LogInChecksNameAndPassword()
     {
         string name = NewName();

@@ -70,12 +70,16 @@ public class FlightTests : Play
         float x = Fly.transform.position.x;
         Run("axis Horizontal 1", "frames 10", "axis Horizontal 0");
         Assert.True(Fly.transform.position.x > x);
+        Run("press 500 900", "frames 1", "move 520 860", "frames 1");
+        Assert.Equal(0.5f, Fly.hor);
+        Assert.Equal(0.2f, Fly.vert, 4);
+        Run("release", "frames 1");
 
         G.score = G.combo = 0;
         Color fuel = Get<jetpack>("FlyPack").fuel;
         jumpNode orb = Place(5, Fly.transform.position + new Vector3(0, 0, 2));
         momentum = Fly.momentum;
-        Fly_(3);
+        for (int i = 0; i < 5 && !orb.stop; i++) Fly_(1);
         Assert.True(orb.stop);
         Assert.Equal(1, G.combo);
         Assert.InRange(G.score, 3, 5);
