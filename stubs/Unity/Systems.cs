@@ -88,7 +88,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         Vector3 push;
-        public Vector3 angularVelocity;
+        Vector3 angularVelocity;
         public Vector3 position => transform.position;
         public void AddForce(Vector3 force, ForceMode mode) => push += force;
         public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity += torque * Time.deltaTime;
@@ -251,7 +251,7 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public float startWidth;
-        public Vector3[] positions = new Vector3[2];
+        readonly Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
@@ -297,7 +297,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public string state;
+        string state;
         float time;
         public float speed = 1;
         public void Play(string stateName) { state = stateName; time = 0; }
