@@ -272,7 +272,7 @@ public static class Scene
         menu.gScript = g;
         menu.dbScript = db;
         GameObject title = Make("Title", menu.transform);
-        Label("Text", title, "Slingshot Valley");
+        Label("Text", title, "Tap Play to fly");
         hideMenu hide = Button("Hider", menu, "Eye").AddComponent<hideMenu>();
         hide.gameObject.tag = "Hider";
         hide.mainMenu = hide.menuRoot = menu.gameObject;

@@ -20,10 +20,10 @@ public class AccountTests : Play
     static void Crash(int score)
     {
         Launch(300);
-        Fly_(30);
+        RunFrames(30);
         G.score = score;
         Fly.flyHeight = -1;
-        Fly_(3);
+        RunFrames(3);
     }
 
     [Fact]

@@ -61,11 +61,11 @@ public class FlightTests : Play
     {
         Start(true);
         Launch(200);
-        Fly_(40);
+        RunFrames(40);
         Assert.False(Fly.lineUp);
         Assert.True(Active("FlyBody"));
         float dist = G.flightDist, momentum = Fly.momentum;
-        Fly_(1);
+        RunFrames(1);
         Assert.Equal(dist + 0.05f / 30 + 0.5f * momentum, G.flightDist, 3);
         float x = Fly.transform.position.x;
         Run("axis Horizontal 1", "frames 10", "axis Horizontal 0");
@@ -79,7 +79,7 @@ public class FlightTests : Play
         Color fuel = Get<jetpack>("FlyPack").fuel;
         jumpNode orb = Place(5, Fly.transform.position + new Vector3(0, 0, 2));
         momentum = Fly.momentum;
-        for (int i = 0; i < 5 && !orb.stop; i++) Fly_(1);
+        for (int i = 0; i < 5 && !orb.stop; i++) RunFrames(1);
         Assert.True(orb.stop);
         Assert.Equal(1, G.combo);
         Assert.InRange(G.score, 3, 5);
@@ -89,7 +89,7 @@ public class FlightTests : Play
         Assert.False(Active("Combo"));
 
         Place(6, Fly.transform.position + new Vector3(0, 0, 2));
-        Fly_(3);
+        RunFrames(3);
         int combo = G.combo, score = G.score;
         Assert.True(combo >= 2);
         string shown = Run("frames 1", "show");
@@ -98,7 +98,7 @@ public class FlightTests : Play
         Assert.Contains("HUD/Distance: " + Mathf.Round(G.flightDist), shown);
 
         jumpNode missed = Place(7, new Vector3(Fly.transform.position.x > 0 ? -1.45f : 1.45f, 0.75f, 0));
-        while (missed.transform.parent == null) Fly_(1);
+        while (missed.transform.parent == null) RunFrames(1);
         Assert.Equal(0, G.combo);
         Assert.True(G.maxCombo >= 2);
     }
@@ -108,20 +108,20 @@ public class FlightTests : Play
     {
         Start(true);
         Launch(200);
-        Fly_(40);
+        RunFrames(40);
         Fly.momentum = 7;
-        Fly_(1);
+        RunFrames(1);
         Assert.True(Fly.momentum <= 5);
         Assert.True(Fly.terminalDive);
         Fly.momentum = 4;
-        Fly_(1);
+        RunFrames(1);
         Assert.False(Fly.terminalDive);
         Fly.momentum = 0.01f;
-        Fly_(1);
+        RunFrames(1);
         Assert.Equal(0.1f, Fly.momentum);
         Fly.flyHeight = 9;
         Fly.momentum = 4;
-        Fly_(1);
+        RunFrames(1);
         Assert.Equal(3.5f, Fly.transform.position.y);
         float height = Fly.flyHeight;
         Run("axis Vertical -1", "frames 10");
@@ -134,23 +134,23 @@ public class FlightTests : Play
     {
         Start(true);
         Launch(300);
-        Fly_(30);
+        RunFrames(30);
         Assert.True(Fly.terminalDive);
         G.wSpawnBuffer = 100;
-        Fly_(1);
+        RunFrames(1);
         GameObject ring = Obj("WarpRing(Clone)");
         ring.transform.position = Fly.transform.position;
-        Fly_(1);
+        RunFrames(1);
         Assert.Equal("Worm Holllllle!", Banner);
         Assert.True(Fly.inWarp);
-        Fly_(250);
+        RunFrames(250);
         Assert.True(Fly.inWarp);
         Assert.Equal(Fly.warp.position.x, Fly.transform.position.x, 2);
-        Fly_(60);
+        RunFrames(60);
         Assert.False(Fly.inWarp);
         Assert.False(ring);
         Assert.True(Active("Shield"));
-        Fly_(110);
+        RunFrames(110);
         Assert.False(Active("Shield"));
     }
 
@@ -159,7 +159,7 @@ public class FlightTests : Play
     {
         Start(true);
         Launch(300);
-        Fly_(30);
+        RunFrames(30);
         Get<Collider>("Player").enabled = false;
         G.flightDist = 16500;
         G.score = 200000;
@@ -167,7 +167,7 @@ public class FlightTests : Play
         for (int i = 0; i < 600; i++)
         {
             Fly.momentum = 5;
-            Fly_(1);
+            RunFrames(1);
             ufo |= Engine.Objects.Any(o => o.name == "UFO(Clone)");
         }
         Assert.True(ufo);
@@ -177,12 +177,12 @@ public class FlightTests : Play
 
         jumpNode orb = Place(3, new Vector3(0.5f, 1.5f, 30));
         obstacle.transform.position = new Vector3(0.8f, 1.5f, 30);
-        Fly_(2);
+        RunFrames(2);
         Assert.InRange(orb.transform.position.x, 0.2f, 0.35f);
 
         Get<Collider>("Player").enabled = true;
         obstacle.transform.position = Fly.transform.position;
-        Fly_(1);
+        RunFrames(1);
         Assert.True(G.gameOver);
         Assert.False(Fly.enabled);
         Assert.True(Active("ScoreDisplay"));
@@ -194,11 +194,11 @@ public class FlightTests : Play
         Start(true);
         Fly.momentum = 5;
         G.flightDist = 12000;
-        Fly_(600);
+        RunFrames(600);
         int cliffs = Get<cliffSpawner>("CliffSpawnerRight").curSpire;
         Assert.True(cliffs > 0);
         G.flightDist = 5000;
-        Fly_(600);
+        RunFrames(600);
         Assert.Equal(cliffs, Get<cliffSpawner>("CliffSpawnerRight").curSpire);
         Assert.Equal(0, Get<spireSpawner>("SpireSpawner").curSpire);
         Assert.DoesNotContain(Engine.Objects, o => o.name == "UFO(Clone)" || o.name == "SmallObstacle(Clone)");
@@ -209,11 +209,11 @@ public class FlightTests : Play
     {
         Start(true);
         Launch(300);
-        Fly_(30);
+        RunFrames(30);
         G.score = 50;
         G.combo = 3;
         Fly.flyHeight = -1;
-        Fly_(3);
+        RunFrames(3);
         Assert.True(G.gameOver);
         Assert.True(Time.timeScale < 0.3f);
         Assert.False(Get<Rigidbody>("Player").isKinematic);
@@ -241,9 +241,9 @@ public class FlightTests : Play
         Start(true);
         Vector3 origin = Fly.transform.position;
         Launch(300);
-        Fly_(30);
+        RunFrames(30);
         Fly.flyHeight = -1;
-        Fly_(3);
+        RunFrames(3);
         globalBehaviour old = G;
         Run("click ResetGame Reset", "frames 1");
         Assert.True(old);

@@ -97,7 +97,7 @@ public class MenuTests : Play
     {
         Start(true);
         Launch(200);
-        Fly_(40);
+        RunFrames(40);
         Run("axis Vertical 1", "frames 1");
         Assert.Equal(-1f, Fly.vert);
         Run("click MainMenu OpenSettings", "set Invert true", "set Sensitivity 0.5", "frames 1");
@@ -170,7 +170,7 @@ public class MenuTests : Play
         }
         Launch(200);
         Assert.True(Get<MeshRenderer>("MomentumCursor").enabled);
-        Fly_(40);
+        RunFrames(40);
         Assert.Equal(Fly.transform.eulerAngles.x, Obj("MomentumCursor").transform.eulerAngles.x, 3);
         Assert.NotEqual(0f, Get<jetpack>("FlyPack").trail.GetColor("_Color").r);
         Vector3 joint = Obj("Joint2").transform.position;

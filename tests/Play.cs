@@ -53,7 +53,7 @@ public abstract class Play : IDisposable
         Run("click CameraRig StartGame", "frames 1", "press 540 900", "frames 1", $"move 540 {900 - pull}", "frames 1", "release", "frames 1");
     }
 
-    protected static void Fly_(int frames) => Run("frames " + frames);
+    protected static void RunFrames(int frames) => Run("frames " + frames);
 
     public void Dispose()
     {
