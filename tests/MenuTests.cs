@@ -36,7 +36,7 @@ public class MenuTests : Play
     {
         ES2.Save(1, "logged.txt?tag=loggedIn");
         Start();
-        Run( "click MainMenu CreateNewUser", "frames 1");
+        Run("click MainMenu CreateNewUser", "frames 1");
         Assert.False(Active("NewUser"));
         Assert.True(Active("Play"));
     }
@@ -46,7 +46,7 @@ public class MenuTests : Play
     {
         ES2.Save(1, "logged.txt?tag=loggedIn");
         Start();
-        Run( "click Hider Hide", "frames 30");
+        Run("click Hider Hide", "frames 30");
         Assert.True(Active("Hider"));
         Assert.DoesNotContain(Menu.Where(m => m != "Hider"), Active);
         Assert.True(Get<RectTransform>("EyeIcon").sizeDelta.y < 10);
@@ -73,7 +73,7 @@ public class MenuTests : Play
     public void SettingsAreSavedTakeEffectAndLoadAtTheNextStart()
     {
         Start();
-        Run( "click MainMenu OpenSettings", "set Sensitivity 2", "set MusicVolume 0.5", "set SfxVolume 0.25",
+        Run("click MainMenu OpenSettings", "set Sensitivity 2", "set MusicVolume 0.5", "set SfxVolume 0.25",
             "set ColorIntensity 0", "set Invert true", "set PostFX false", "frames 1");
         Assert.Equal(2f, G.sensitivity);
         Assert.Equal(0.5f, Get<AudioSource>("Music").volume);
@@ -138,7 +138,7 @@ public class MenuTests : Play
     public void BannerShowsEachMessageInTheInverseColour()
     {
         Start();
-        Run( "click CameraRig StartGame", "frames 1");
+        Run("click CameraRig StartGame", "frames 1");
         Assert.Equal("Get Ready!", Banner);
         Assert.Equal(new Color(0.5f, 1f, 0.6f, 0.6f), Get<Image>("Banner").color);
         Assert.Equal(new Color(1 - .5f, 1 - 1f, 1 - .6f, .6f), Get<Text>("BannerText").color);

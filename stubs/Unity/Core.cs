@@ -281,7 +281,7 @@ namespace UnityEngine
             foreach (Behaviour b in Live())
             {
                 if (!b.live) continue;
-                if (!b.started) { b.started = true; Call(b, "Start", null); }
+                StartOnce(b);
                 Call(b, "Update", null);
             }
             foreach (Coroutine c in coroutines.ToArray()) Step(c);
@@ -302,7 +302,14 @@ namespace UnityEngine
             List<Behaviour> fresh;
             while ((fresh = Live().Where(b => !b.started).ToList()).Count > 0)
                 foreach (Behaviour b in fresh)
-                    if (b.live && !b.started) { b.started = true; Call(b, "Start", null); }
+                    if (b.live) StartOnce(b);
+        }
+
+        static void StartOnce(Behaviour b)
+        {
+            if (b.started) return;
+            b.started = true;
+            Call(b, "Start", null);
         }
 
         internal static List<Behaviour> Live()

@@ -138,7 +138,7 @@ namespace UnityEngine
                 }
             foreach (var (a, b) in now) Send(a, b, touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
             foreach (var (a, b) in touching)
-                if (!now.Contains((a, b)) && a.live && b.live && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy) Send(a, b, "OnTriggerExit");
+                if (!now.Contains((a, b)) && a.live && b.live) Send(a, b, "OnTriggerExit");
             touching = now;
         }
 
