@@ -306,7 +306,7 @@ public static class Scene
 
         // Tutorials.
         menu.tutorial = Make("Tutorial", canvas.transform, false);
-        menu.tutPages = Pages(menu.tutorial.transform, "Pull the sling down and let go to launch.", "Drag to steer; pull up to dive for speed.", "Pop orbs in a row for a combo.");
+        menu.tutPages = Pages(menu.tutorial.transform, "Pull the sling down and let go to launch.", "Drag to steer; drag down to dive for speed.", "Pop orbs in a row for a combo.");
         Button("Next", menu.tutorial, "Next");
         Button("Prev", menu.tutorial, "Back");
         tutorialBehaviour mainTut = Add<tutorialBehaviour>("MainTut", canvas.transform);

@@ -114,6 +114,7 @@ public class HSController : MonoBehaviour
 		}
 
 		scores = highscoreList.ToArray();
+		gScript.hsTable.DownloadScore();
 		connect = false;
 	}
 

@@ -34,10 +34,13 @@ public class resetGame : MonoBehaviour
         sling.pan = 0;
 
         player.GetComponent<flyBehaviour>().Reset();
+        player.parent = null;
         player.position = playerOrigin;
         launchPad.position = padOrigin;
 
         gScript.slowTime = false;
+        gScript.score = gScript.combo = gScript.maxCombo = 0;
+        gScript.flightDist = 0;
         Camera.main.GetComponent<Animator>().enabled = true;
         Camera.main.GetComponent<Animator>().Play("mainMenu");
         gScript.Restart();

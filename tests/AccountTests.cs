@@ -170,7 +170,7 @@ public class AccountTests : Play
             Server.Get($"postHS.php?score={score}&distance={dist}&combo={combo}&username={n}&id=0");
         }
         LogIn(me, "pw");
-        Run("click MainMenu OpenHighscore", "frames 2", "click ScoreTable ToScore", "frames 1");
+        Run("click MainMenu OpenHighscore", "frames 3");
         highscore hs = Get<highscore>("ScoreTable");
         scoreSlot[] tabs = hs.tabs.Select(t => t.GetComponent<scoreSlot>()).ToArray();
         Assert.Equal(new[] { a, me, b }, tabs.Take(3).Select(t => t.username));
@@ -182,7 +182,7 @@ public class AccountTests : Play
         Assert.Equal(9000002, ES2.Load<int>("highscore.txt?tag=score"));
         Assert.Equal(7, ES2.Load<int>("highscore.txt?tag=maxCombo"));
 
-        Run("click ScoreTable ToCombo", "frames 1");
+        Run("click ScoreTable ToCombo", "frames 2");
         tabs = hs.tabs.Select(t => t.GetComponent<scoreSlot>()).ToArray();
         int[] combos = tabs.Select(t => int.Parse(t.scoreText.text)).ToArray();
         Assert.Equal(combos.OrderByDescending(c => c), combos);

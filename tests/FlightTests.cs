@@ -231,7 +231,7 @@ public class FlightTests : Play
         Run("frames 1");
         Assert.False(old);
         Assert.False(G.slowTime);
-        Assert.True(Time.timeScale > 0.9f);
+        Assert.True(Time.timeScale > 0.99f);
         Assert.True(Active("Play"));
     }
 
@@ -242,8 +242,12 @@ public class FlightTests : Play
         Vector3 origin = Fly.transform.position;
         Launch(300);
         RunFrames(30);
-        Fly.flyHeight = -1;
-        RunFrames(3);
+        G.combo = 4;
+        Transform spire = Get<spireSpawner>("SpireSpawner").spires[0].transform;
+        spire.parent = null;
+        spire.position = Fly.transform.position;
+        RunFrames(60);
+        Assert.True(G.gameOver);
         globalBehaviour old = G;
         Run("click ResetGame Reset", "frames 1");
         Assert.True(old);
@@ -253,5 +257,12 @@ public class FlightTests : Play
         Assert.False(Active("HUD"));
         Assert.Equal(origin, Fly.transform.position);
         Assert.True(Get<Rigidbody>("Player").isKinematic);
+
+        Launch(300);
+        RunFrames(10);
+        Assert.True(Fly.enabled && Active("Player"));
+        Assert.True(Fly.transform.position.z > origin.z);
+        Assert.Equal(0, G.combo);
+        Assert.InRange(G.flightDist, 1, 200);
     }
 }

@@ -268,12 +268,12 @@ namespace UnityEngine
             finally { building--; }
             foreach (GameObject o in objects.ToArray())
                 if (o.transform.parent is null) Refresh(o);
+            Time.deltaTime = Time.timeScale / 30f;
         }
 
-        /// <summary>Runs one frame of 1/30 s of scaled time.</summary>
+        /// <summary>Runs one frame of 1/30 s of scaled time, its step fixed before the commands typed ahead of it.</summary>
         public static void Frame()
         {
-            Time.deltaTime = Time.timeScale / 30f;
             Input.BeginFrame();
             RunStarts();
             foreach (Behaviour b in Live()) Call(b, "FixedUpdate", null);
@@ -295,6 +295,7 @@ namespace UnityEngine
             foreach (Object o in destroyQueue.ToArray()) Kill(o);
             destroyQueue.Clear();
             if (pendingScene >= 0) LoadScene(pendingScene);
+            Time.deltaTime = Time.timeScale / 30f;
         }
 
         static void RunStarts()
