@@ -176,9 +176,7 @@ namespace UnityEngine
                 bool miss = false;
                 for (int k = 0; k < 3 && !miss; k++)
                 {
-                    float o = k == 0 ? origin.x : k == 1 ? origin.y : origin.z, v = k == 0 ? d.x : k == 1 ? d.y : d.z;
-                    float lo = (k == 0 ? b.center.x - b.extents.x : k == 1 ? b.center.y - b.extents.y : b.center.z - b.extents.z);
-                    float hi = (k == 0 ? b.center.x + b.extents.x : k == 1 ? b.center.y + b.extents.y : b.center.z + b.extents.z);
+                    float o = Axis(origin, k), v = Axis(d, k), lo = Axis(b.center, k) - Axis(b.extents, k), hi = Axis(b.center, k) + Axis(b.extents, k);
                     if (Mathf.Abs(v) < 1e-7f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     near = Math.Max(near, Math.Min(t1, t2));
@@ -192,6 +190,8 @@ namespace UnityEngine
             }
             return found;
         }
+
+        static float Axis(Vector3 p, int k) => k == 0 ? p.x : k == 1 ? p.y : p.z;
     }
 
     public class Material
