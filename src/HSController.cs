@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 
 [ExecuteInEditMode]
 public class HSController : MonoBehaviour
@@ -93,8 +94,11 @@ public class HSController : MonoBehaviour
 
 		List<Highscore> highscoreList = new List<Highscore>();
 		Debug.Log(www.text);
-		string[] data = www.text.Split('-');
-		int tagCount = data.Length / 5;
+		// A name may hold hyphens, so each row is matched whole: id, name, score, distance, combo.
+		List<string> data = new List<string>();
+		foreach (Match row in Regex.Matches(www.text, @"(\d+)-(.*?)-(\d+)-(\d+)-(\d+)(?=-\d+-|$)"))
+			for (int g = 1; g <= 5; g++) data.Add(row.Groups[g].Value);
+		int tagCount = data.Count / 5;
 		int slot = 0;
 
 		for (int i = 0; i < tagCount; i++)
@@ -120,7 +124,7 @@ public class HSController : MonoBehaviour
 
 	IEnumerator PostHS()
 	{
-		string score_url = scoreUrl + "?score=" + gScript.score + "&distance=" + (int)gScript.flightDist + "&combo=" + gScript.maxCombo + "&username=" + ES3.Load<string>("username") + "&id=" + ES3.Load<int>("id");
+		string score_url = scoreUrl + "?score=" + gScript.score + "&distance=" + (int)gScript.flightDist + "&combo=" + gScript.maxCombo + "&username=" + System.Uri.EscapeDataString(ES3.Load<string>("username")) + "&id=" + ES3.Load<int>("id");
 		Debug.Log(score_url);
 		// Post the URL to the site and create a download object to get the result.
 		WWW www = new WWW(score_url);
@@ -135,6 +139,8 @@ public class HSController : MonoBehaviour
 		}
 		else
 		{
+			// Time is slowed on the score panel, so the next try waits a second of real time.
+			yield return new WaitForSecondsRealtime(1f);
 			StartCoroutine(PostHS());
 		}
 	}
@@ -146,7 +152,7 @@ public class HSController : MonoBehaviour
 
 	public IEnumerator GetUser()
 	{
-		string login_url = loginUrl + loginScript.user.text;
+		string login_url = loginUrl + System.Uri.EscapeDataString(loginScript.user.text);
 		Debug.Log(login_url);
 		WWW www = new WWW(login_url);
 		loadIcon.main.Show();
@@ -163,7 +169,7 @@ public class HSController : MonoBehaviour
 		string[] data = www.text.Split("\t"[0]);
 		if (("" + data[1]) == loginScript.pass.text)
 		{
-			ES2.Save(id, "logged.txt?tag=id");
+			ES2.Save(int.Parse("" + data[2]), "logged.txt?tag=id");
 			ES2.Save(1, "logged.txt?tag=loggedIn");
 			ES3.Save("username", loginScript.user.text);
 			ES2.Save(loginScript.user.text, "logged.txt?tag=username");
@@ -190,7 +196,7 @@ public class HSController : MonoBehaviour
 		string _password = createScript.password.text;
 		string _email = createScript.emailText.text;
 		string hash = Md5Sum(_user + _password + "YOUR_SIGNING_KEY");
-		string login_url = createUrl + "?user=" + _user + "&email=" + _email + "&pass=" + _password + "&sy=" + hash;
+		string login_url = createUrl + "?user=" + System.Uri.EscapeDataString(_user) + "&email=" + System.Uri.EscapeDataString(_email) + "&pass=" + System.Uri.EscapeDataString(_password) + "&sy=" + hash;
 		Debug.Log(createUrl + "?user=" + _user + "&email=" + _email);
 		loadIcon.main.Show();
 		WWW www = new WWW(login_url);
@@ -210,8 +216,8 @@ public class HSController : MonoBehaviour
 	{
 		loadIcon.main.Show();
 		string hash = Md5Sum(_username + "YOUR_SIGNING_KEY");
-		string link = "http://www.game-server.example/api/PHP/registerUser.php?user=" + _username;
-		string email_url = emailUrl + "?ekwir=" + hash + "&link=" + link + "&email=" + _email;
+		string link = "http://www.game-server.example/api/PHP/registerUser.php?user=" + System.Uri.EscapeDataString(_username);
+		string email_url = emailUrl + "?ekwir=" + hash + "&link=" + System.Uri.EscapeDataString(link) + "&email=" + System.Uri.EscapeDataString(_email);
 		Debug.Log(email_url);
 		WWW www = new WWW(email_url);
 		yield return www;

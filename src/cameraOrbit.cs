@@ -22,6 +22,7 @@ public class cameraOrbit : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             anchor = transform.rotation.y;
+            prevRot = Input.mousePosition.x;
         }
 
         if (Input.GetMouseButton(0))
@@ -29,7 +30,7 @@ public class cameraOrbit : MonoBehaviour
             rot = (Input.mousePosition.x - prevRot) * .1f;
             Debug.Log(anchor + "/" + rot + "/" + prevRot + "/" + Input.mousePosition.x);
             prevRot = Input.mousePosition.x;
-            transform.RotateAround(target.position, axis, anchor + rot);
+            transform.RotateAround(target.position, axis, rot);
             var desiredPosition = (transform.position - target.position).normalized * radius + target.position;
             transform.position = Vector3.MoveTowards(transform.position, desiredPosition, Time.deltaTime * radiusSpeed);
         }

@@ -56,7 +56,7 @@ public class createUser : MonoBehaviour {
 		string encode = password.text;
 		
 		
-		if (ES2.Exists ("logged")) {
+		if (ES2.Exists ("logged.txt")) {
 			ES2.Delete (pathBase + ".txt");
 			ES2.Delete ("logged.txt");
 		}

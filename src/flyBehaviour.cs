@@ -51,7 +51,7 @@ public class flyBehaviour : MonoBehaviour
 		cam = Camera.main.transform.GetComponent<Animator>();
 	}
 
-	void Enable() {
+	void OnEnable() {
 		x = transform.position.x;
 		step = 0.1f;
 		flyAnim.Play("fly");

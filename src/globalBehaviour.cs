@@ -185,7 +185,7 @@ public class globalBehaviour : MonoBehaviour
             Vector3 lookDir = player.transform.position - new Vector3(0, 3.5f + (player.transform.position.z * 0.45f), 0);
 
             this.transform.LookAt(lookDir);
-            if (Camera.main.transform.eulerAngles.x < 0)
+            if (Camera.main.transform.eulerAngles.x > 180)
             {
                 Camera.main.transform.eulerAngles = new Vector3(0, Camera.main.transform.eulerAngles.y, Camera.main.transform.eulerAngles.z);
             }
@@ -386,7 +386,7 @@ public class globalBehaviour : MonoBehaviour
         {
             // During a warp, orbs and the valley follow the player's position directly.
             cliffValley = player.transform.position.x;
-            orbCur = player.transform.position.x;
+            orbCur = 0;
             orbHeight = player.transform.position.y;
         }
 

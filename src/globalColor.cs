@@ -7,12 +7,11 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class globalColor : MonoBehaviour {
 
-    public Color gColor;
+    public Color gColor = new Color(0.8f, 0.8f, 0.8f, 1f);
     // Use this for initialization
     void Start () {
         Camera cam = GetComponent<Camera>();
         cam.depthTextureMode = DepthTextureMode.Depth;
-        gColor = new Color(0.8f, 0.8f, 0.8f, 1f);
         Shader.SetGlobalColor("_globalColor", gColor);
 
         if (Application.isPlaying)

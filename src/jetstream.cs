@@ -26,7 +26,7 @@ public class jetstream : MonoBehaviour {
 		}
 
 		jointBuffer += Time.deltaTime / drag * 40f;
-		curJoint = Mathf.RoundToInt(jointBuffer);
+		curJoint = Mathf.Min(Mathf.RoundToInt(jointBuffer), joints.Length - 1);
 		Debug.Log(curJoint + " / " + jointBuffer);
 		if (curJoint != 0) joints[curJoint].position = new Vector3(prevPos.x, prevPos.y, joints[curJoint].position.z);
 		if(jointBuffer > joints.Length - 1)

@@ -16,7 +16,7 @@ public class orbSpacer : MonoBehaviour {
 		if (other.transform.root.transform != transform.root.transform && other.transform.root.transform.tag != "Player" && other.transform.tag != "Terrain" && other.transform.tag != "Orb")
 		{
 			
-			transform.root.transform.position -= (other.transform.position * 0.25f);
+			transform.root.transform.position -= ((other.transform.position - transform.position) * 0.25f);
 			active = true;
 			tripBuffer = 1f;
 		}

@@ -89,6 +89,9 @@ public class slingShooter : MonoBehaviour {
 			if (tilt > -10) {
 				tilt = 0;
 				flyMan.anim.SetFloat ("squat", 0f);
+				crosshair.SetActive (false);
+				gameAud.volume = audOrigin * settings.mVol;
+				gameAud.transform.GetComponent<volumeAdjuster> ().enabled = true;
 				return;
 			} else {
 

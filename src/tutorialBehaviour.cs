@@ -26,7 +26,7 @@ public class tutorialBehaviour : MonoBehaviour
             Debug.Log(ES3.Load<int>(fileName));
             tutPages[0].SetActive(true);
         }
-        if (ES3.KeyExists("init") && ES3.Load<int>("init") == 1)
+        if (ES3.KeyExists("init") && ES3.Load<int>("init") <= 1)
         {
             ES3.Save<int>(fileName, 0);
             Debug.Log(ES3.Load<int>(fileName));

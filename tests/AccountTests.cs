@@ -33,7 +33,7 @@ public class AccountTests : Play
         Start();
         Run("click MainMenu CreateNewUser", "frames 1");
         Assert.Equal(new Color(0.8f, 0.5f, 0.5f, 0.6f), Get<Image>("CreateButton").color);
-        Run($"set UserName {name}", "set Password pw", $"set Email {name}@x.org", "set EmailConfirm other@x.org", "frames 1");
+        Run($"set UserName {name}", "set Password p&w", $"set Email {name}@x.org", "set EmailConfirm other@x.org", "frames 1");
         Assert.Equal(new Color(0.5f, 0.8f, 0.5f, 0.6f), Get<Image>("CreateButton").color);
         Run("click NewUser CreateUser", "frames 1");
         Assert.Equal("Emails Do Not match!", Banner);
@@ -46,7 +46,7 @@ public class AccountTests : Play
         Assert.False(Active("Icon"));
         Assert.Equal("Verification Email Sent!", Banner);
         Assert.True(Active("Verification"));
-        Assert.StartsWith(name + "\tpw\t", Server.Get("login.php?username=" + name));
+        Assert.StartsWith(name + "\tp&w\t", Server.Get("login.php?username=" + name));
         Assert.Contains("UserDisplay/UserName: " + name, Run("show"));
         Run("click Database CloseVerification");
         Assert.False(Active("Verification"));
@@ -145,9 +145,26 @@ public class AccountTests : Play
     }
 
     [Fact]
+    public void PostScoreRefusedTriesAgainAfterASecond()
+    {
+        Start(true);
+        ES2.Save(1, "logged.txt?tag=loggedIn");
+        ES3.Save("username", "nobody" + NewName());
+        Crash(5);
+        globalBehaviour old = G;
+        var log = new System.IO.StringWriter();
+        var err = Console.Error;
+        Console.SetError(log);
+        try { Run("click Database PostScore", "frames 45"); }
+        finally { Console.SetError(err); }
+        Assert.Equal(2, log.ToString().Split("postHS.php").Length - 1);
+        Assert.True(old);
+    }
+
+    [Fact]
     public void CreatedAccountPostsItsScore()
     {
-        string name = NewName();
+        string name = NewName() + "+1";
         Start(true);
         Run("click MainMenu CreateNewUser", $"set UserName {name}", "set Password pw", $"set Email {name}@x.org", $"set EmailConfirm {name}@x.org",
             "frames 1", "click NewUser CreateUser", "frames 2");
@@ -161,7 +178,7 @@ public class AccountTests : Play
     [Fact]
     public void LeaderboardSortsTabsAndUpdatesThePlayersBests()
     {
-        string me = NewName(), a = NewName(), b = NewName();
+        string me = NewName(), a = NewName(), b = "ann-" + NewName();
         Start();
         var rows = new[] { (me, 9000002, 10, 7), (a, 9000003, 5, 9), (b, 9000001, 20, 8) };
         foreach (var (n, score, dist, combo) in rows)

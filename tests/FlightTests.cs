@@ -136,6 +136,7 @@ public class FlightTests : Play
         Launch(300);
         RunFrames(30);
         Assert.True(Fly.terminalDive);
+        Run("axis Horizontal 1", "frames 10", "axis Horizontal 0");
         G.wSpawnBuffer = 100;
         RunFrames(1);
         GameObject ring = Obj("WarpRing(Clone)");
@@ -146,6 +147,8 @@ public class FlightTests : Play
         RunFrames(250);
         Assert.True(Fly.inWarp);
         Assert.Equal(Fly.warp.position.x, Fly.transform.position.x, 2);
+        G.ReleaseOrb(5);
+        Assert.Equal(Fly.transform.position.x, G.orbPool[5].position.x, 2);
         RunFrames(60);
         Assert.False(Fly.inWarp);
         Assert.False(ring);
@@ -178,7 +181,8 @@ public class FlightTests : Play
         jumpNode orb = Place(3, new Vector3(0.5f, 1.5f, 30));
         obstacle.transform.position = new Vector3(0.8f, 1.5f, 30);
         RunFrames(2);
-        Assert.InRange(orb.transform.position.x, 0.2f, 0.35f);
+        Assert.Equal(0.425f, orb.transform.position.x, 3);
+        Assert.Equal(1.5f, orb.transform.position.y, 1);
 
         Get<Collider>("Player").enabled = true;
         obstacle.transform.position = Fly.transform.position;

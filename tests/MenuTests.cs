@@ -152,16 +152,23 @@ public class MenuTests : Play
         Screen.height = 1080;
         try
         {
-            Start(true);
+            ES3.Save("init", 2);
+            Game.Load();
+            Get<globalColor>("Main Camera").gColor = new Color(0.2f, 0.4f, 0.6f, 1);
+            Run("frames 1");
             Assert.Equal(0.5f, Obj("Canvas").transform.localScale.x);
             Assert.False(Get<globalColor>("Main Camera").enabled);
-            Assert.Equal(new Color(0.8f, 0.8f, 0.8f, 1), Get<FxPro>("Main Camera").FogTint);
-            Assert.Equal(new Color(0.8f, 0.8f, 0.8f, 1), Get<Camera>("Main Camera").targetTexture.pixels[0]);
+            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), Get<FxPro>("Main Camera").FogTint);
+            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), Get<Camera>("Main Camera").targetTexture.pixels[0]);
             Assert.Equal(Fly.transform.position + new Vector3(0, -2, 1), Obj("Head").transform.position);
 
             Vector3 orbit = Obj("OrbitCamera").transform.position;
             Run("press 100 500", "frames 1", "move 300 500", "frames 2", "release", "frames 1");
             Assert.NotEqual(orbit, Obj("OrbitCamera").transform.position);
+            orbit = Obj("OrbitCamera").transform.position;
+            Run("press 600 500", "frames 3");
+            Assert.True(Vector3.Distance(orbit, Obj("OrbitCamera").transform.position) < 0.01f);
+            Run("release", "frames 1");
         }
         finally
         {
@@ -173,9 +180,11 @@ public class MenuTests : Play
         RunFrames(40);
         Assert.Equal(Fly.transform.eulerAngles.x, Obj("MomentumCursor").transform.eulerAngles.x, 3);
         Assert.NotEqual(0f, Get<jetpack>("FlyPack").trail.GetColor("_Color").r);
-        Vector3 joint = Obj("Joint2").transform.position;
+        Get<jetstream>("JetStreams").drag = 2;
+        RunFrames(10);
+        Vector3 joint = Obj("Joint2").transform.localPosition;
         Run("axis Horizontal 1", "frames 20");
-        Assert.NotEqual(joint.x, Obj("Joint2").transform.position.x);
+        Assert.NotEqual(joint.x, Obj("Joint2").transform.localPosition.x);
 
         Run("press 600 600", "frames 1");
         Assert.True(Active("JoystickBase"));

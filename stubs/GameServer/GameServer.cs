@@ -44,7 +44,7 @@ public class GameServer
                 users.Add(new User { id = users.Count + 1, name = q("user"), email = q("email"), pass = q("pass") });
                 return Results.Text("Created");
             case "sendRegistry.php":
-                string link = q("link"), name = link.Substring(link.IndexOf("user=") + 5);
+                string link = q("link"), name = Uri.UnescapeDataString(link.Substring(link.IndexOf("user=") + 5));
                 if (q("ekwir") != Md5(name + SigningKey)) return Results.StatusCode(403);
                 Console.WriteLine($"Mail to {q("email")}: confirm the account {name} at {link}");
                 return Results.Text("Sent");

@@ -383,7 +383,7 @@ namespace UnityEngine
         {
             if (!c.owner || !c.owner.gameObject.activeInHierarchy) { coroutines.Remove(c); return; }
             object current = c.routine.Current;
-            if (current is WaitForSeconds && (c.wait -= Time.deltaTime) > 0) return;
+            if (current is WaitForSeconds && (c.wait -= current is WaitForSecondsRealtime ? 1 / 30f : Time.deltaTime) > 0) return;
             (current as WWW)?.Wait();
             if (!Advance(c)) coroutines.Remove(c);
         }

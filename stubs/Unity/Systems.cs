@@ -314,6 +314,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    /// <summary>Counts frames of 1/30 s whatever the time scale.</summary>
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds) { }
+    }
+
     /// <summary>An HTTP GET through .NET's HttpClient, so the standard proxy setting applies.</summary>
     public class WWW
     {
