@@ -268,7 +268,7 @@ namespace UnityEngine
             finally { building--; }
             foreach (GameObject o in objects.ToArray())
                 if (o.transform.parent is null) Refresh(o);
-            Time.deltaTime = Time.timeScale / 30f;
+            Time.deltaTime = Time.timeScale / Time.fps;
         }
 
         /// <summary>Runs one frame of 1/30 s of scaled time, its step fixed before the commands typed ahead of it.</summary>
@@ -295,7 +295,7 @@ namespace UnityEngine
             foreach (Object o in destroyQueue.ToArray()) Kill(o);
             destroyQueue.Clear();
             if (pendingScene >= 0) LoadScene(pendingScene);
-            Time.deltaTime = Time.timeScale / 30f;
+            Time.deltaTime = Time.timeScale / Time.fps;
         }
 
         static void RunStarts()
@@ -383,7 +383,7 @@ namespace UnityEngine
         {
             if (!c.owner || !c.owner.gameObject.activeInHierarchy) { coroutines.Remove(c); return; }
             object current = c.routine.Current;
-            if (current is WaitForSeconds && (c.wait -= current is WaitForSecondsRealtime ? 1 / 30f : Time.deltaTime) > 0) return;
+            if (current is WaitForSeconds && (c.wait -= current is WaitForSecondsRealtime ? 1 / Time.fps : Time.deltaTime) > 0) return;
             (current as WWW)?.Wait();
             if (!Advance(c)) coroutines.Remove(c);
         }

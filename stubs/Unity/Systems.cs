@@ -12,8 +12,10 @@ namespace UnityEngine
 {
     public static class Time
     {
+        /// <summary>Frames in a second of unscaled time.</summary>
+        internal const float fps = 30;
         static float scale = 1;
-        public static float deltaTime { get; internal set; } = 1 / 30f;
+        public static float deltaTime { get; internal set; } = 1 / fps;
         public static float timeScale
         {
             get => scale;
