@@ -152,10 +152,7 @@ public class MenuTests : Play
         Screen.height = 1080;
         try
         {
-            ES3.Save("init", 2);
-            Game.Load();
-            Get<globalColor>("Main Camera").gColor = new Color(0.2f, 0.4f, 0.6f, 1);
-            Run("frames 1");
+            Start(true, () => Get<globalColor>("Main Camera").gColor = new Color(0.2f, 0.4f, 0.6f, 1));
             Assert.Equal(0.5f, Obj("Canvas").transform.localScale.x);
             Assert.False(Get<globalColor>("Main Camera").enabled);
             Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), Get<FxPro>("Main Camera").FogTint);

@@ -22,11 +22,13 @@ public abstract class Play : IDisposable
         UnityEngine.Random.InitState(7);
     }
 
-    /// <summary>Starts the game; a player who has seen the tutorials has init 2 stored.</summary>
-    protected static void Start(bool played = false)
+    /// <summary>Starts the game; a player who has seen the tutorials has init 2 stored. Set is what the
+    /// designer changes in the loaded scene before its first frame.</summary>
+    protected static void Start(bool played = false, Action set = null)
     {
         if (played) ES3.Save("init", 2);
         Game.Load();
+        set?.Invoke();
         Run("frames 1");
     }
 
