@@ -60,7 +60,7 @@ public class flyBehaviour : MonoBehaviour
 	}
 
 	void OnTriggerEnter(Collider other) {
-		if (other.transform.tag == "Obstacle" && !inWarp && !shielded) {
+		if (enabled && other.transform.tag == "Obstacle" && !inWarp && !shielded) {
 			transform.parent = other.transform;
 			gScript.gameOver = true;
 			Bounce(0.1f, false);

@@ -250,10 +250,10 @@ public class FlightTests : Play
         Transform spire = Get<spireSpawner>("SpireSpawner").spires[0].transform;
         spire.parent = null;
         spire.position = Fly.transform.position;
-        RunFrames(60);
+        RunFrames(5);
         Assert.True(G.gameOver);
         globalBehaviour old = G;
-        Run("click ResetGame Reset", "frames 1");
+        Run("click ResetGame Reset", "frames 31");
         Assert.True(old);
         Assert.Equal(1, Time.timeScale);
         Assert.True(Active("Play"));
