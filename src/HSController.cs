@@ -196,10 +196,10 @@ public class HSController : MonoBehaviour
 		string _password = createScript.password.text;
 		string _email = createScript.emailText.text;
 		string hash = Md5Sum(_user + _password + "YOUR_SIGNING_KEY");
-		string login_url = createUrl + "?user=" + System.Uri.EscapeDataString(_user) + "&email=" + System.Uri.EscapeDataString(_email) + "&pass=" + System.Uri.EscapeDataString(_password) + "&sy=" + hash;
+		string create_url = createUrl + "?user=" + System.Uri.EscapeDataString(_user) + "&email=" + System.Uri.EscapeDataString(_email) + "&pass=" + System.Uri.EscapeDataString(_password) + "&sy=" + hash;
 		Debug.Log(createUrl + "?user=" + _user + "&email=" + _email);
 		loadIcon.main.Show();
-		WWW www = new WWW(login_url);
+		WWW www = new WWW(create_url);
 		yield return www;
 		loadIcon.main.Hide();
 		Debug.Log(www.text);

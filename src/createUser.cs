@@ -53,7 +53,7 @@ public class createUser : MonoBehaviour {
 		
 		string pathBase = userName.text;
 		string path = pathBase + ".txt?tag=";
-		string encode = password.text;
+		string pass = password.text;
 		
 		
 		if (ES2.Exists ("logged.txt")) {
@@ -63,12 +63,12 @@ public class createUser : MonoBehaviour {
 		
 		
 		ES2.Save (pathBase, path + "username");
-		ES2.Save ("" + encode, path + "password");
+		ES2.Save ("" + pass, path + "password");
 		
 		ES2.Save (1, "logged.txt?tag=loggedIn");
 		ES2.Save (pathBase, "logged.txt?tag=username");
 		ES3.Save ("username", pathBase);
-		ES2.Save (encode, "logged.txt?tag=password");
+		ES2.Save (pass, "logged.txt?tag=password");
 
 		gScript.userName = userName.text;
 		gScript.score = 0;

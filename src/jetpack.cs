@@ -29,14 +29,14 @@ public class jetpack : MonoBehaviour
 		if (fuel.r > 1) fuel.r = 1;
 		if (fuel.g > 1) fuel.g = 1;
 		if (fuel.b > 1) fuel.b = 1;
-		float a = 0;
+		float alpha = 0;
 		if (player.momentum < 2)
-			a = 0;
+			alpha = 0;
 		else
-			a = player.momentum * 0.075f;
+			alpha = player.momentum * 0.075f;
 
-		if (a > 1) a = 1;
-		fuel.a = a;
+		if (alpha > 1) alpha = 1;
+		fuel.a = alpha;
 			
 		trail.SetColor("_Color", (fuel * player.momentum) * 0.4f );
 		if (trail.GetColor("_Color").a > 1.5f)

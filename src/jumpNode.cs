@@ -34,14 +34,14 @@ public class jumpNode : MonoBehaviour
         colorChanger.gameObject.SetActive(false);
         color = new Color(Random.Range(.3f, .9f), Random.Range(.3f, .9f), Random.Range(.3f, .9f), 1);
         appearSprite.color = color;
-        Color[] x = new Color[orbMesh.mesh.vertices.Length];
+        Color[] colors = new Color[orbMesh.mesh.vertices.Length];
 
-        for (int i = 0; i < x.Length; i++)
+        for (int i = 0; i < colors.Length; i++)
         {
-            x[i] = color;
+            colors[i] = color;
         }
 
-        orbMesh.mesh.colors = x;
+        orbMesh.mesh.colors = colors;
         colorChanger.color = color;
         anim.Play("jumpBubble_appear");
         part.startColor = color;

@@ -35,8 +35,8 @@ public class mainMenu : MonoBehaviour
         OpenMain();
         if (ES2.Exists("logged.txt"))
         {
-            int z = ES2.Load<int>("logged.txt?tag=loggedIn");
-            if (z == 1)
+            int loggedIn = ES2.Load<int>("logged.txt?tag=loggedIn");
+            if (loggedIn == 1)
             {
                 newUserButton.color = new Color(.2f, .2f, .2f, .3f);
                 logInButton.color = new Color(1f, .3f, .2f, 1);
@@ -125,9 +125,9 @@ public class mainMenu : MonoBehaviour
     {
         if (ES2.Exists("logged.txt"))
         {
-            int x = ES2.Load<int>("logged.txt?tag=loggedIn");
+            int loggedIn = ES2.Load<int>("logged.txt?tag=loggedIn");
 
-            if(x == 1)
+            if(loggedIn == 1)
             {
                 return;
             }
@@ -213,8 +213,8 @@ public class mainMenu : MonoBehaviour
     {
         if (ES2.Exists("logged.txt"))
         {
-            int z = ES2.Load<int>("logged.txt?tag=loggedIn");
-            if(z == 0)
+            int loggedIn = ES2.Load<int>("logged.txt?tag=loggedIn");
+            if(loggedIn == 0)
             {
                 LogIn();
             }

@@ -13,14 +13,14 @@ public class planetBehaviour : MonoBehaviour {
 	void Update ()
 	{
 		Color gTint = new Color(0.8f, 0.8f, 0.8f);
-		Color a = Color.Lerp(gTint, Shader.GetGlobalColor("_globalColor"), settings.cInt);
-		atmosphere.sharedMaterial.SetColor("_Color", a);
+		Color air = Color.Lerp(gTint, Shader.GetGlobalColor("_globalColor"), settings.cInt);
+		atmosphere.sharedMaterial.SetColor("_Color", air);
 
-		Color c = Color.Lerp(wColor, new Color(1-a.r, 1-a.g, 1-a.b, (0-a.a)), settings.cInt);
-		Color d = Color.Lerp(wColor, new Color(0.3f - a.r, 0.25f - a.g, 0.5f - a.b, (0 - a.a)), settings.cInt);
+		Color water = Color.Lerp(wColor, new Color(1-air.r, 1-air.g, 1-air.b, (0-air.a)), settings.cInt);
+		Color continent = Color.Lerp(wColor, new Color(0.3f - air.r, 0.25f - air.g, 0.5f - air.b, (0 - air.a)), settings.cInt);
 
-		Renderer p = GetComponent<Renderer>();
-		p.sharedMaterial.SetColor("_continentColor", d);
-		p.sharedMaterial.SetColor("_waterColor", c);
+		Renderer planet = GetComponent<Renderer>();
+		planet.sharedMaterial.SetColor("_continentColor", continent);
+		planet.sharedMaterial.SetColor("_waterColor", water);
 	}
 }

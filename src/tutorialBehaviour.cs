@@ -10,10 +10,10 @@ public class tutorialBehaviour : MonoBehaviour
     void OnEnable()
     {
         curPage = 0;
-        string fileName = "init";
+        string key = "init";
         if (ES3.KeyExists("init"))
         {
-            int init = ES3.Load<int>(fileName);
+            int init = ES3.Load<int>(key);
             if (init == 2)
             {
                 gameObject.SetActive(false);
@@ -22,14 +22,14 @@ public class tutorialBehaviour : MonoBehaviour
         }
         else
         {
-            ES3.Save<int>(fileName, 0);
-            Debug.Log(ES3.Load<int>(fileName));
+            ES3.Save<int>(key, 0);
+            Debug.Log(ES3.Load<int>(key));
             tutPages[0].SetActive(true);
         }
         if (ES3.KeyExists("init") && ES3.Load<int>("init") <= 1)
         {
-            ES3.Save<int>(fileName, 0);
-            Debug.Log(ES3.Load<int>(fileName));
+            ES3.Save<int>(key, 0);
+            Debug.Log(ES3.Load<int>(key));
             tutPages[0].SetActive(true);
         }
     }
@@ -41,11 +41,11 @@ public class tutorialBehaviour : MonoBehaviour
         {
             curPage = 0;
             gScript.initTut = false;
-            string fileName = "init";
+            string key = "init";
             if (ES3.KeyExists("init"))
             {
-                ES3.Save<int>(fileName, setTo);
-                Debug.Log(ES3.Load<int>(fileName));
+                ES3.Save<int>(key, setTo);
+                Debug.Log(ES3.Load<int>(key));
                 gameObject.SetActive(false);
             }
             gameObject.SetActive(false);

@@ -21,17 +21,17 @@ public class userMenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int z;
+        int open;
         if (active)
         {
-            z = 1;
+            open = 1;
         }
         else
         {
-            z = 0;
+            open = 0;
         }
 
-        anim.SetFloat("open", Mathf.Lerp(anim.GetFloat("open"), (float)z, Time.deltaTime * 4));
+        anim.SetFloat("open", Mathf.Lerp(anim.GetFloat("open"), (float)open, Time.deltaTime * 4));
     }
 
     public void OpenUser()
