@@ -85,9 +85,8 @@ public class HSController : MonoBehaviour
 
 	public IEnumerator GetHS()
 	{
-		string login_url = leaderboardUrl;
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(leaderboardUrl);
+		WWW www = new WWW(leaderboardUrl);
 		loadIcon.main.Show();
 		yield return www;
 		loadIcon.main.Hide();
@@ -106,12 +105,12 @@ public class HSController : MonoBehaviour
 			Debug.Log("ID-" + data[slot]);
 
 			Highscore hs = new Highscore();
-			hs.id = int.Parse("" + data[slot]);
-			id = int.Parse("" + data[slot]);
-			hs.userName = "" + data[slot + 1];
-			hs.score = int.Parse("" + data[slot + 2]);
-			hs.dist = int.Parse("" + data[slot + 3]);
-			hs.combo = int.Parse("" + data[slot + 4]);
+			hs.id = int.Parse(data[slot]);
+			id = int.Parse(data[slot]);
+			hs.userName = data[slot + 1];
+			hs.score = int.Parse(data[slot + 2]);
+			hs.dist = int.Parse(data[slot + 3]);
+			hs.combo = int.Parse(data[slot + 4]);
 
 			slot += 5;
 			highscoreList.Add(hs);
@@ -167,13 +166,13 @@ public class HSController : MonoBehaviour
 		}
 
 		string[] data = www.text.Split("\t"[0]);
-		if (("" + data[1]) == loginScript.pass.text)
+		if (data[1] == loginScript.pass.text)
 		{
-			ES2.Save(int.Parse("" + data[2]), "logged.txt?tag=id");
+			ES2.Save(int.Parse(data[2]), "logged.txt?tag=id");
 			ES2.Save(1, "logged.txt?tag=loggedIn");
 			ES3.Save("username", loginScript.user.text);
 			ES2.Save(loginScript.user.text, "logged.txt?tag=username");
-			ES3.Save("id", int.Parse("" + data[2]));
+			ES3.Save("id", int.Parse(data[2]));
 			Debug.Log("Logged In");
 			gScript.mainMenu.GetComponent<mainMenu>().OpenMain();
 			gScript.message.Broadcast(new Color(.4f, .85f, .5f, 1), "Logged In!");

@@ -63,7 +63,7 @@ public class createUser : MonoBehaviour {
 		
 		
 		ES2.Save (pathBase, path + "username");
-		ES2.Save ("" + pass, path + "password");
+		ES2.Save (pass, path + "password");
 		
 		ES2.Save (1, "logged.txt?tag=loggedIn");
 		ES2.Save (pathBase, "logged.txt?tag=username");

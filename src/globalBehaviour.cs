@@ -174,12 +174,6 @@ public class globalBehaviour : MonoBehaviour
         if (gameOver)
         {
             GetComponent<Animator>().enabled = false;
-            float diveRise = player.transform.position.y + 4.5f;
-            if (diveRise < player.transform.position.y + 4.5f)
-            {
-                diveRise = player.transform.position.y + 4.5f;
-            }
-
             // The camera aims below the player, and the aim drops a further 0.45 for each unit of
             // player z.
             Vector3 lookDir = player.transform.position - new Vector3(0, 3.5f + (player.transform.position.z * 0.45f), 0);

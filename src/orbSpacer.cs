@@ -13,10 +13,10 @@ public class orbSpacer : MonoBehaviour {
 
 	void OnTriggerStay(Collider other)
 	{
-		if (other.transform.root.transform != transform.root.transform && other.transform.root.transform.tag != "Player" && other.transform.tag != "Terrain" && other.transform.tag != "Orb")
+		if (other.transform.root != transform.root && other.transform.root.tag != "Player" && other.transform.tag != "Terrain" && other.transform.tag != "Orb")
 		{
 			
-			transform.root.transform.position -= ((other.transform.position - transform.position) * 0.25f);
+			transform.root.position -= ((other.transform.position - transform.position) * 0.25f);
 			active = true;
 			tripBuffer = 1f;
 		}
@@ -35,8 +35,6 @@ public class orbSpacer : MonoBehaviour {
 	{
 		if (active)
 		{
-			float spd = (transform.position - prevPos).magnitude;
-
 			prevPos = transform.position;
 			if (tripBuffer > 0)
 			{

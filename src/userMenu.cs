@@ -14,7 +14,7 @@ public class userMenu : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        anim = transform.parent.transform.GetComponent<Animator>();
+        anim = transform.parent.GetComponent<Animator>();
         active = false;
     }
 
@@ -31,7 +31,7 @@ public class userMenu : MonoBehaviour
             open = 0;
         }
 
-        anim.SetFloat("open", Mathf.Lerp(anim.GetFloat("open"), (float)open, Time.deltaTime * 4));
+        anim.SetFloat("open", Mathf.Lerp(anim.GetFloat("open"), open, Time.deltaTime * 4));
     }
 
     public void OpenUser()
