@@ -97,7 +97,7 @@ public class slingShooter : MonoBehaviour {
 
 				crosshair.SetActive (false);
 
-				//Sound Stuffails
+				//Sound Stuff
 				gameAud.volume = audOrigin * settings.mVol;
 				gameAud.transform.GetComponent<volumeAdjuster> ().enabled = true;
 

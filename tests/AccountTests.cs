@@ -1,4 +1,4 @@
-// J9, J10, J11, J12, J13 and J14 (the load icon), played against the game server stand-in.
+// Posting a score, the leaderboard, creating an account, logging in and out, and the load icon, played against the game server stand-in.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J4, J5, J6, J7 and J8, played from the start, and the rules they rest on.
+// Play and launch, flight and orbs, the warp, hazards and game over, played from the start, and the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

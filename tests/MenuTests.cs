@@ -1,4 +1,4 @@
-// J1, J2, J3, J14 (the banner) and J15, played from the start.
+// Menus, settings, tutorials, the message banner and the scenery, played from the start.
 using System;
 using System.Linq;
 using UnityEngine;
