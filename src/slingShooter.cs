@@ -86,20 +86,17 @@ public class slingShooter : MonoBehaviour {
 		///////////////////LAUNCH TO GAME /////////////////////
 		if (Input.GetMouseButtonUp (0) && active == false && hold == false && tapPos != Vector2.zero) {
 
+			crosshair.SetActive (false);
+
+			//Sound Stuff
+			gameAud.volume = audOrigin * settings.mVol;
+			gameAud.transform.GetComponent<volumeAdjuster> ().enabled = true;
+
 			if (tilt > -10) {
 				tilt = 0;
 				flyMan.anim.SetFloat ("squat", 0f);
-				crosshair.SetActive (false);
-				gameAud.volume = audOrigin * settings.mVol;
-				gameAud.transform.GetComponent<volumeAdjuster> ().enabled = true;
 				return;
 			} else {
-
-				crosshair.SetActive (false);
-
-				//Sound Stuff
-				gameAud.volume = audOrigin * settings.mVol;
-				gameAud.transform.GetComponent<volumeAdjuster> ().enabled = true;
 
 				tapPos = Vector3.zero;
 				active = true;
